@@ -69,7 +69,7 @@ namespace GGJGoodHydrations
                 }
             }
 
-            Rectangle source = new Rectangle(FrameIndex * animation.Texture.Height, 0, animation.Texture.Height, animation.Texture.Height);
+            Rectangle source = new Rectangle(FrameIndex * Animation.FrameWidth, 0, Animation.FrameWidth, Animation.FrameHeight);
 
             spriteBatch.Draw(Animation.Texture, position, source, color, 0, Origin, scale, spriteEffects, 0);
         }

@@ -177,5 +177,26 @@ namespace GGJGoodHydrations
                 Assert.Equal(1, player.FrameIndex);
             });
         }
+
+        [Fact]
+        public void AnimationPlayer_DrawsTheWholeCurrentFrameOfANonSquareStrip()
+        {
+            fixture.Run(() =>
+            {
+                GraphicsDevice device = game.GraphicsDevice;
+                Texture2D strip = new Texture2D(device, 64, 16);
+                strip.SetData(Enumerable.Range(0, 64 * 16).Select(i => i % 64 < 32 ? Color.Red : Color.Blue).ToArray());
+                RenderTarget2D target = new RenderTarget2D(device, 32, 16);
+                AnimationPlayer player = new AnimationPlayer();
+                player.PlayAnimation(new Animation(strip, 0.1f, true, 32));
+                device.SetRenderTarget(target);
+                device.Clear(Color.Black);
+                Play(ref player, new SpriteBatch(device), 0.15);
+                device.SetRenderTarget(null);
+                Color[] drawn = new Color[32 * 16];
+                target.GetData(drawn);
+                Assert.All(drawn, color => Assert.Equal(Color.Blue, color));
+            });
+        }
     }
 }
