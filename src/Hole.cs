@@ -33,11 +33,12 @@ namespace GGJGoodHydrations
             this.position = position;
             this.bounds = bounds;
             this.game = game;
+            this.counter = counter;
         }
         public void Update(GameTime gameTime)
         {
             timer += (float)gameTime.ElapsedGameTime.TotalSeconds;
-            // This is per update, not per second: 0.005·e^5 ≈ 0.74 pixels at first, about 5% more
+            // This is per update, not per second: 0.005·e^counter, ≈ 0.74 pixels from a start of 5, about 5% more
             // after each counter step.
             position.Y += 0.005f * (float)Math.Pow(Math.E, counter);
             if (timer > 0.05f)

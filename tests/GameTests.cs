@@ -107,6 +107,9 @@ namespace GGJGoodHydrations
             Assert.Equal(0.74, first, 2);
             hole.Update(Step(0.01));
             Assert.True(hole.Position.Y - 100 - first > first);
+            Hole slow = new Hole(game, null, new Vector2(100, 100), bounds, 0);
+            slow.Update(Step(0.01));
+            Assert.Equal(0.005, slow.Position.Y - 100, 4);
         }
 
         [Fact]
