@@ -38,8 +38,8 @@ namespace GGJGoodHydrations
         public void Update(GameTime gameTime)
         {
             timer += (float)gameTime.ElapsedGameTime.TotalSeconds;
-            // This is per update, not per second: 0.005·e^counter, ≈ 0.74 pixels from a start of 5, about 5% more
-            // after each counter step.
+            // This is per update, not per second: 0.005·e^counter pixels, ≈ 0.74 from a start of 5,
+            // about 5% more after each counter step.
             position.Y += 0.005f * (float)Math.Pow(Math.E, counter);
             if (timer > 0.05f)
             {
